@@ -41,28 +41,28 @@ namespace SymeBex.DomainModel
                 return;
 
             if (message.Value is AutoLocationReport) {
-                IoC.Get<IEventAggregator>().Publish(DataTranslator.Parse((message.Value as AutoLocationReport).location_report));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(DataTranslator.Parse((message.Value as AutoLocationReport).location_report));
             } else if (message.Value is AutoOnlineStatus) {
-                IoC.Get<IEventAggregator>().Publish(DataTranslator.Parse((message.Value as AutoOnlineStatus).online_status));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(DataTranslator.Parse((message.Value as AutoOnlineStatus).online_status));
             } else if (message.Value is AutoAlarmReport) {
-                IoC.Get<IEventAggregator>().Publish(DataTranslator.Parse((message.Value as AutoAlarmReport).alarm_report));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(DataTranslator.Parse((message.Value as AutoAlarmReport).alarm_report));
             } else if (message.Value is ResponseUpdateServiceInfo) {
                 var serviceInfo = DataTranslator.Parse((message.Value as ResponseUpdateServiceInfo).service_info);
-                IoC.Get<IEventAggregator>().Publish(new Messages.UpdateMessage<ServiceInfo>(serviceInfo));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(new Messages.UpdateMessage<ServiceInfo>(serviceInfo));
             } else if (message.Value is ResponseUpdateVehicleBase) {
                 var vehicleInfo = DataTranslator.Parse((message.Value as ResponseUpdateVehicleBase).vehicle_base);
-                IoC.Get<IEventAggregator>().Publish(new Messages.UpdateMessage<VehicleBase>(vehicleInfo));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(new Messages.UpdateMessage<VehicleBase>(vehicleInfo));
             } else if (message.Value is ResponseUpdateVehicleOwner) {
                 var vehicleInfo = DataTranslator.Parse((message.Value as ResponseUpdateVehicleOwner).vehicle_owner);
-                IoC.Get<IEventAggregator>().Publish(new Messages.UpdateMessage<VehicleOwner>(vehicleInfo));
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(new Messages.UpdateMessage<VehicleOwner>(vehicleInfo));
             } else if (message.Value is AutoMonitorMessage) {
                 var monitorMess = DataTranslator.Parse((message.Value as AutoMonitorMessage).monitor_message);
-                IoC.Get<IEventAggregator>().Publish(monitorMess);
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(monitorMess);
             } else if (message.Value is AutoUserVehicle) {
                 // Enum.Parse throws if operate_type is null or names no ChangeType member, and the
                 // exception escapes this handler.
                 var autoUserVehicle = message.Value as AutoUserVehicle;
-                IoC.Get<IEventAggregator>().Publish(new Messages.VehiclesChangedMessage(autoUserVehicle.vehicle_id,
+                IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(new Messages.VehiclesChangedMessage(autoUserVehicle.vehicle_id,
                     (ChangeType)Enum.Parse(typeof(ChangeType), autoUserVehicle.operate_type)));
             }
         }

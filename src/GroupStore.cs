@@ -63,7 +63,7 @@ namespace SymeBex.DomainModel
             var response = requestResult.Value as ResponseInsertVehicleGroup;
             // The server's echo of the created group is parsed, so the returned Group carries the
             // server-assigned id.
-            return new Result<Group>(true, response.vehicle_group.Parse());
+            return new Result<Group>(true, DataTranslator.Parse(response.vehicle_group));
         }
 
         public async Task<Result> UpdateGroup(int groupId, string groupName)

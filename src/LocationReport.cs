@@ -47,7 +47,7 @@ namespace SymeBex.DomainModel
                     {
                         this._positionMode = value;
                     }
-                    if (this._positionMode == PositionMode.Cell)
+                    if (this._positionMode == PositionMode.CellTrack)
                     {
                         // CellLocation or GPSLocation set later does not repoint VehicleLocation
                         // until the mode changes again.

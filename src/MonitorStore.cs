@@ -1,11 +1,11 @@
 using ClientServer;
 using Caliburn.Micro;
-using KLicenCommon;
+using AlreTraCommon;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using KLicenUtils;
+using AlreTraUtils;
 using System.Collections;
 
 namespace SymeBex.DomainModel

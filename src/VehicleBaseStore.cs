@@ -5,8 +5,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using ClientServer;
-using KLicenCommon;
-using KLicenUtils;
+using AlreTraCommon;
+using AlreTraUtils;
 using SymeBex.DomainModel.JsonModel;
 
 namespace SymeBex.DomainModel
@@ -40,7 +40,7 @@ namespace SymeBex.DomainModel
                 {
                     // Errors while reading or translating the response, such as an unexpected
                     // response type, also become a failed Result with the exception message.
-                    VehicleBase[] vehicleBases = (result.Value as ResponseVehicleBases).vehicle_base;
+                    JsonModel.VehicleBase[] vehicleBases = (result.Value as ResponseVehicleBases).vehicle_base;
                     List<VehicleBase> ret = vehicleBases.Select(vehicleBase => DataTranslator.Parse(vehicleBase)).ToList();
                     return new Result<IEnumerable<VehicleBase>>(true, ret);
                 }

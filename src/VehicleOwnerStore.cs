@@ -5,8 +5,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using ClientServer;
-using KLicenCommon;
-using KLicenUtils;
+using AlreTraCommon;
+using AlreTraUtils;
 using SymeBex.DomainModel.JsonModel;
 
 namespace SymeBex.DomainModel
@@ -34,7 +34,7 @@ namespace SymeBex.DomainModel
                     return new Result<IEnumerable<VehicleOwner>>(false, result.ErrorMessage);
                 // Unlike the base store, a wrong response type or a translation error here is
                 // thrown to the caller, not returned as a failed Result.
-                VehicleOwner[] vehicleOwner = (result.Value as ResponseVehicleOwners).vehicle_owner;
+                JsonModel.VehicleOwner[] vehicleOwner = (result.Value as ResponseVehicleOwners).vehicle_owner;
                 IEnumerable<VehicleOwner> ret = vehicleOwner.Select(vehicleOwner1 => DataTranslator.Parse(vehicleOwner1)).ToList();
                 return new Result<IEnumerable<VehicleOwner>>(true,ret);
             }

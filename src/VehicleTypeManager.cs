@@ -7,8 +7,8 @@ using System.Text;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using ClientServer;
-using KLicenCommon;
-using KLicenUtils;
+using AlreTraCommon;
+using AlreTraUtils;
 using System.Collections;
 using System.IO;
 
