@@ -164,12 +164,25 @@ namespace ClientServer
             else if (type == null)
                 result = new Result<object>(false, "未知的消息: " + name);
             else
-                result = new Result<object>(true, _serializer.ConvertToType(body ?? new Dictionary<string, object>(), type));
+                result = Convert(body, type);
 
-            if (waiting.TryRemove(Convert.ToInt32(id), out var reply))
+            if (waiting.TryRemove(System.Convert.ToInt32(id), out var reply))
                 reply.TrySetResult(result);
             else if (type != null)
                 MessageArrived?.Invoke(result);
+        }
+    
+        private Result<object> Convert(object body, Type type)
+        {
+            try
+            {
+                // Mono's ConvertToType fails on nested objects; Deserialize with the type does not.
+                return new Result<object>(true, _serializer.Deserialize(_serializer.Serialize(body ?? new Dictionary<string, object>()), type));
+            }
+            catch (Exception ex)
+            {
+                return new Result<object>(false, "无法读取消息 " + type.Name + ": " + ex.Message);
+            }
         }
     }
 }
