@@ -25,6 +25,11 @@ namespace SymeBex.DomainModel
         /// </summary>
         public int begin_hour { get; set; }
         public int end_hour { get; set; }
+        /// <summary>
+        /// The rule's parameter, such as OfflineParameters; the rules read back carry it under
+        /// the same name.
+        /// </summary>
+        public object paramter { get; set; }
 
         private int[] _vehicle_id = new int[0];
     }

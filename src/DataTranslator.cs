@@ -108,10 +108,10 @@ namespace SymeBex.DomainModel
             result.VehicleId = vehicleBase.vehicle_id;
             result.VehicleTypeId = vehicleBase.vehicle_type_id;
             result.PlateNumber = vehicleBase.plate_number;
-            // Blue is the fallback. Enum.TryParse resets the out value to the enum default on
-            // failure, so the result on a bad string is the zero member.
-            PlateColor plateColor = PlateColor.蓝色;
-            Enum.TryParse(vehicleBase.plate_color, out plateColor);
+            // Blue is the fallback where the string names no PlateColor member.
+            PlateColor plateColor;
+            if (!Enum.TryParse(vehicleBase.plate_color, out plateColor))
+                plateColor = PlateColor.蓝色;
             result.PlateColor = plateColor;
             result.EngineNumber = vehicleBase.engine_number;
             result.VIN = vehicleBase.vin_number;
@@ -223,8 +223,7 @@ namespace SymeBex.DomainModel
         #endregion
 
         /// <summary>
-        /// Unknown or missing alarm types fall to the enum default through TryParse, not
-        /// necessarily OTHER.
+        /// Unknown or missing alarm types read as OTHER.
         /// </summary>
         internal static Alarm Parse(JsonModel.AlarmReport alarmReport)
         {
@@ -233,8 +232,9 @@ namespace SymeBex.DomainModel
             {
                 LocationReport = Parse(alarmReport.location_report)
             };
-            AlarmType type = AlarmType.OTHER;
-            Enum.TryParse(alarmReport.alarm_type, out type);
+            AlarmType type;
+            if (!Enum.TryParse(alarmReport.alarm_type, out type))
+                type = AlarmType.OTHER;
             result.AlarmType = type;
             return result;
         }
@@ -278,9 +278,10 @@ namespace SymeBex.DomainModel
                 Content = operateHistory.content,
                 OperateTime = ((long?)operateHistory.operate_time).FromUnixTime()
             };
-            // A failed TryParse leaves the enum's zero member, not necessarily Auto.
-            OperateType type = OperateType.Auto;
-            Enum.TryParse(operateHistory.operate_type, out type);
+            // Auto where the string names no OperateType member.
+            OperateType type;
+            if (!Enum.TryParse(operateHistory.operate_type, out type))
+                type = OperateType.Auto;
             result.OperateType = type;
             return result;
         }

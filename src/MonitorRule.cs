@@ -15,20 +15,19 @@ namespace SymeBex.DomainModel
 
         public MonitorEvent MonitorEvent {
             get { return _monitorEvent; }
-            // Every assignment resets Parameter, even to the same event.
+            // Every assignment sets Parameter to the event's default, even for the same event; an
+            // offline parameter the rule already holds is kept.
             set { _monitorEvent = value; createDefaultParameter(); NotifyOfPropertyChange(() => MonitorEvent); }
         }
         private void createDefaultParameter()
         {
-            object o = null;
-            // Only the offline event gets a parameter object; every other event leaves Parameter
-            // null.
+            // Only the offline event gets a parameter object, and keeps the one it holds; every
+            // other event leaves Parameter null.
+            object o = this.MonitorEvent == MonitorEvent.EVENT_OFFLINE ? this.Parameter as OfflineParameters : null;
             if (this.MonitorEvent == MonitorEvent.EVENT_OFFLINE && !(this.Parameter is OfflineParameters))
             {
                 o = new OfflineParameters() { OfflineHours = 0 };
             }
-            // Also runs when Parameter is already OfflineParameters, so an existing offline
-            // parameter is replaced by null.
             this.Parameter = o;
         }
 

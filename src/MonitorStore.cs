@@ -35,6 +35,7 @@ namespace SymeBex.DomainModel
                 creator = rule.Creator,
                 description = rule.Description,
                 monitor_event = rule.MonitorEvent.ToString(),
+                paramter = rule.Parameter,
                 created_time = UnixTimeHelper.ToUnixTime(rule.CreateTime)
             };
 

@@ -184,18 +184,19 @@ namespace SymeBex.DomainModel.Tests
         [Fact]
         public async Task MonitorRules()
         {
-            var rule = new MonitorRule { MonitorEvent = MonitorEvent.EVENT_STOPED, Creator = "管理员",
-                Description = "停车提醒", BeginHour = 8, EndHour = 18, CreateTime = Day };
+            var rule = new MonitorRule { MonitorEvent = MonitorEvent.EVENT_OFFLINE, Creator = "管理员",
+                Description = "离线提醒", BeginHour = 8, EndHour = 18, CreateTime = Day };
+            ((OfflineParameters)rule.Parameter).OfflineHours = 24;
             Assert.True((await MonitorStore.Instance.AddMonitorRuleOfVehicles(rule, new[] { 2, 3 })).IsSuccessed);
 
             var ofThree = (await MonitorStore.Instance.GetMonitorRulesByVehicleId(3)).Value.Single();
-            Assert.Equal(MonitorEvent.EVENT_STOPED, ofThree.MonitorEvent);
+            Assert.Equal(24, ((OfflineParameters)ofThree.Parameter).OfflineHours);
             Assert.Equal(Day, ofThree.CreateTime);
             var ofTwo = (await MonitorStore.Instance.GetMonitorRulesByVehicleId(2)).Value.ToList();
-            Assert.Equal(new[] { MonitorEvent.EVENT_DEFENCE, MonitorEvent.EVENT_STOPED }, ofTwo.Select(r => r.MonitorEvent).ToArray());
+            Assert.Equal(new[] { MonitorEvent.EVENT_DEFENCE, MonitorEvent.EVENT_OFFLINE }, ofTwo.Select(r => r.MonitorEvent).ToArray());
 
             var byId = (await MonitorStore.Instance.GetMonitorRuleById(ofThree.Id)).Value;
-            Assert.Equal("停车提醒", byId.Description);
+            Assert.Equal("离线提醒", byId.Description);
             Assert.Equal(18, byId.EndHour);
 
             Assert.True((await MonitorStore.Instance.DeleteMonitorRule(ofThree.Id)).IsSuccessed);

@@ -4,6 +4,10 @@ using Xunit;
 
 namespace SymeBex.DomainModel.Tests
 {
+    /// <summary>
+    /// In the server's collection for the vehicle type catalogue, which VehicleBase reads.
+    /// </summary>
+    [Collection("VehicleServer")]
     public class ModelRuleTests
     {
         [Fact]
@@ -30,9 +34,21 @@ namespace SymeBex.DomainModel.Tests
             var rule = new MonitorRule { MonitorEvent = MonitorEvent.EVENT_OFFLINE };
             var parameter = Assert.IsType<OfflineParameters>(rule.Parameter);
             Assert.Equal(0, parameter.OfflineHours);
+            parameter.OfflineHours = 24;
+            rule.MonitorEvent = MonitorEvent.EVENT_OFFLINE;
+            Assert.Same(parameter, rule.Parameter);
 
             rule.MonitorEvent = MonitorEvent.EVENT_DEFENCE;
             Assert.Null(rule.Parameter);
+        }
+
+        [Fact]
+        public void UnknownEnumNamesReadAsTheirFallbacks()
+        {
+            Assert.Equal(AlarmType.OTHER, DataTranslator.Parse(new JsonModel.AlarmReport { alarm_type = "NOT_AN_ALARM" }).AlarmType);
+            Assert.Equal(PlateColor.蓝色, DataTranslator.Parse(new JsonModel.VehicleBase { plate_color = "绿色" }).PlateColor);
+            Assert.Equal(OperateType.Auto, DataTranslator.Parse(new JsonModel.OperateHistory { operate_type = null }).OperateType);
+            Assert.Equal(PlateColor.黑色, DataTranslator.Parse(new JsonModel.VehicleBase { plate_color = "黑色" }).PlateColor);
         }
 
         [Fact]
