@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
@@ -179,6 +181,28 @@ namespace SymeBex.DomainModel.Tests
             Assert.True((await new QueryObject(update).Query(other)).IsSuccessed);
             await ServerFixture.Until(() => recorder.Messages.OfType<UpdateMessage<VehicleBase>>().Any());
             Assert.Equal("浙B33333", recorder.Messages.OfType<UpdateMessage<VehicleBase>>().Single().Value.PlateNumber);
+        }
+
+        [Fact]
+        public async Task ServerFailuresComeBackAsFailedResults()
+        {
+            var fresh = ServerFixture.NewServer();
+            var login = new RequestLogin { user_name = "admin", password = "admin123" };
+            Assert.Equal("未连接服务器", (await new QueryObject(login).Query(fresh)).ErrorMessage);
+            Assert.Equal("未登录", (await new QueryObject(new RequestVehicleGroups()).Query(fresh, true)).ErrorMessage);
+            Assert.False((await new QueryObject(new LastLocationAndStatus()).Query(fresh)).IsSuccessed);
+            Assert.True(fresh.Connected);
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var dropping = new Server("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, new VehicleSerializationMap());
+            var query = new QueryObject(login).Query(dropping, true);
+            using (var accepted = await listener.AcceptTcpClientAsync())
+                await new StreamReader(accepted.GetStream()).ReadLineAsync();
+            listener.Stop();
+            Assert.Equal("与服务器的连接已断开", (await query).ErrorMessage);
+            Assert.False(dropping.Connected);
+            Assert.StartsWith("连接服务器失败", (await new QueryObject(login).Query(dropping, true)).ErrorMessage);
         }
 
         [Fact]
