@@ -164,15 +164,15 @@ namespace ClientServer
             else if (type == null)
                 result = new Result<object>(false, "未知的消息: " + name);
             else
-                result = Convert(body, type);
+                result = ReadBody(body, type);
 
-            if (waiting.TryRemove(System.Convert.ToInt32(id), out var reply))
+            if (waiting.TryRemove(Convert.ToInt32(id), out var reply))
                 reply.TrySetResult(result);
             else if (type != null)
                 MessageArrived?.Invoke(result);
         }
-    
-        private Result<object> Convert(object body, Type type)
+
+        private Result<object> ReadBody(object body, Type type)
         {
             try
             {
