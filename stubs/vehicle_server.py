@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
 """Stand-in for the vehicle server ("VehicleServer") and the web API at appSettings ticketAddress,
-which are not part of this project. Python 3 standard library only; see ../shared/DESIGN.md.
+which are not part of this project. Python 3 standard library only; see README.md.
 
 TCP: one JSON message per line, {"id", "name", "body"}, answered from in-memory state loaded
 from the data file at start (nothing is written back). HTTP: the vehicle type tree, street
