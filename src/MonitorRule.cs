@@ -23,10 +23,10 @@ namespace SymeBex.DomainModel
         {
             // Only the offline event gets a parameter object, and keeps the one it holds; every
             // other event leaves Parameter null.
-            object o = this.MonitorEvent == MonitorEvent.EVENT_OFFLINE ? this.Parameter as OfflineParameters : null;
-            if (this.MonitorEvent == MonitorEvent.EVENT_OFFLINE && !(this.Parameter is OfflineParameters))
+            object o = null;
+            if (this.MonitorEvent == MonitorEvent.EVENT_OFFLINE)
             {
-                o = new OfflineParameters() { OfflineHours = 0 };
+                o = this.Parameter as OfflineParameters ?? new OfflineParameters() { OfflineHours = 0 };
             }
             this.Parameter = o;
         }
