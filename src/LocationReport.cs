@@ -34,8 +34,8 @@ namespace SymeBex.DomainModel
             get { return _positionMode; }
             set
             {
-                //只有定义了基站信息、并且要定义的定位方式不和当前定位方式相同时才改变定位方式属性
-                if (_positionMode != value)
+                //只有定义了基站信息、并且要定义的定位方式不和当前定位方式相同（或尚未指向任何位置）时才改变定位方式属性
+                if (_positionMode != value || this.VehicleLocation == null)
                 {
                     // Without cell data the mode is forced to GPS whatever was requested.
                     if (this.CellLocation == null)
@@ -50,7 +50,7 @@ namespace SymeBex.DomainModel
                     if (this._positionMode == PositionMode.CellTrack)
                     {
                         // CellLocation or GPSLocation set later does not repoint VehicleLocation
-                        // until the mode changes again.
+                        // until the mode changes again or is set while VehicleLocation is null.
                         this.VehicleLocation = this.CellLocation;
                     }
                     else

@@ -58,8 +58,8 @@ namespace SymeBex.DomainModel
             get { return _vehicleTypeId; }
             set { _vehicleTypeId = value; NotifyOfPropertyChange(() => VehicleTypeId);
                 // Runs after the id notification, so bound views can see the new id briefly with
-                // the old type text; throws if the manager returns null for an unknown id.
-                VehicleTypeString = VehicleTypeManager.Instance.GetVehicleType(this._vehicleTypeId).ToString(); }
+                // the old type text; null while the catalogue has neither the id nor an 'other' entry.
+                VehicleTypeString = VehicleTypeManager.Instance.GetVehicleType(this._vehicleTypeId)?.ToString(); }
         }
         private string _vehicleTypeString;
         /// <summary>

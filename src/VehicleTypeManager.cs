@@ -111,7 +111,8 @@ namespace SymeBex.DomainModel
 
         public VehicleType GetVehicleType(string brand, string serial, string model)
         {
-            // Unknown brand, series and model combinations fall back to the default type.
+            // Unknown brand, series and model combinations fall back to the default type, or null
+            // while the catalogue has no 'other' entry.
             return _typeDic.Values.FirstOrDefault(t => t.Brand == brand && t.Serial == serial && t.Model == model) ??
                    DefaultVehicleType;
         }
@@ -130,7 +131,7 @@ namespace SymeBex.DomainModel
                 // The default is looked up once and cached; when it is missing the lookup stays
                 // null, so it is tried again on every access.
                 if (_defaultVehicleType == null)
-                    _defaultVehicleType = GetVehicleType("其他", "其他", "其他");
+                    _defaultVehicleType = _typeDic.Values.FirstOrDefault(t => t.Brand == "其他" && t.Serial == "其他" && t.Model == "其他");
                 return _defaultVehicleType;
             }
         }

@@ -114,6 +114,8 @@ namespace SymeBex.DomainModel.Tests
             Assert.Equal("其他    其他    其他", types.GetVehicleType(99).ToString());
             Assert.Equal(1, types.GetVehicleType("大众", "帕萨特", "未知").VehicleTypeId);
             Assert.Contains("vehicle_type_tree", File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "vehicleTypes.json"));
+            var empty = (VehicleTypeManager)Activator.CreateInstance(typeof(VehicleTypeManager), true);
+            Assert.Null(empty.GetVehicleType(99));
         }
 
         [Fact]

@@ -26,6 +26,10 @@ namespace SymeBex.DomainModel.Tests
             withCell.PositionMode = PositionMode.CellTrack;
             Assert.Equal(PositionMode.CellTrack, withCell.PositionMode);
             Assert.Same(cell, withCell.VehicleLocation);
+
+            var fresh = new LocationReport { GPSLocation = gps, CellLocation = cell };
+            fresh.PositionMode = PositionMode.CellTrack;
+            Assert.Same(cell, fresh.VehicleLocation);
         }
 
         [Fact]
